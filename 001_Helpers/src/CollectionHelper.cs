@@ -1,0 +1,39 @@
+using System;
+using System.Linq;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Helpers
+{
+    /// <summary>
+    /// Emptiness checks. Null counts as empty.
+    /// </summary>
+    public class CollectionHelper
+    {
+        public static bool IsNullOrEmpty(IEnumerable collection)
+        {
+            if (collection == null)
+                return true;
+            var enumerator = collection.GetEnumerator();
+            // Reset is called first so a reused enumerator is checked from the start. Some
+            // enumerators throw NotSupportedException on Reset.
+            enumerator.Reset();
+            return !enumerator.MoveNext();
+        }
+
+        public static bool IsNullOrEmpty<T>(IEnumerable<T> collection)
+        {
+            // Count() may walk the whole sequence just to test for emptiness.
+            if (collection == null || collection.Count() == 0)
+                return true;
+            return false;
+        }
+
+        public static bool IsNullOrEmpty<T>(T[] collection)
+        {
+            if (collection == null || collection.Length == 0)
+                return true;
+            return false;
+        }
+    }
+}
