@@ -97,9 +97,9 @@ namespace HtmlParsing.Helpers
             List<IHTMLInputElement> result = new List<IHTMLInputElement>();
             List<IHTMLInputElement> all = GetInputs(inputCondition);
             if (CollectionHelper.IsNullOrEmpty(all)) return result;
-            // The form condition runs on each input's own form, so an input outside any form
-            // passes null, which makes the base check throw.
-            all = all.Where(input => formCondition.IsAccepted(input.form)).ToList();
+            // The form condition runs on each input's own form; an input outside every form is
+            // in no form that matches.
+            all = all.Where(input => input.form != null && formCondition.IsAccepted(input.form)).ToList();
             if (!CollectionHelper.IsNullOrEmpty(all)) result.AddRange(all);
             return result;
         }
