@@ -8,9 +8,9 @@ namespace Helpers
     /// <summary>
     /// Emptiness checks. Null counts as empty.
     /// </summary>
-    public class CollectionHelper
+    public static class CollectionHelper
     {
-        public static bool IsNullOrEmpty(IEnumerable collection)
+        public static bool IsNullOrEmpty(this IEnumerable collection)
         {
             if (collection == null)
                 return true;
@@ -21,7 +21,7 @@ namespace Helpers
             return !enumerator.MoveNext();
         }
 
-        public static bool IsNullOrEmpty<T>(IEnumerable<T> collection)
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> collection)
         {
             // Count() may walk the whole sequence just to test for emptiness.
             if (collection == null || collection.Count() == 0)
@@ -29,7 +29,7 @@ namespace Helpers
             return false;
         }
 
-        public static bool IsNullOrEmpty<T>(T[] collection)
+        public static bool IsNullOrEmpty<T>(this T[] collection)
         {
             if (collection == null || collection.Length == 0)
                 return true;

@@ -2,14 +2,14 @@ using System;
 
 namespace Helpers
 {
-    public class StringHelper
+    public static class StringHelper
     {
         /// <summary>
         /// Determines whether string is null or exists from white spaces
         /// </summary>
         /// <param name="src"></param>
         /// <returns></returns>
-        public static bool IsnullOrBlank(String src)
+        public static bool IsnullOrBlank(this String src)
         {
             return src == null || src.Trim() == String.Empty;
         }
