@@ -20,11 +20,11 @@ namespace HtmlParsing.Tegs
         protected override void Parse()
         {
             Name = GetAttributeValue(ATTR_NAME_NAME, TegString);
-            Action = GetAttributeValue(ATTR_NAME_ACTION, TegString);
+            Action = GetAttributeValue(ATTR_NAME_ACTION, TegString) ?? Action;
             Id = GetAttributeValue(ATTR_NAME_ID, TegString);
             var method = GetAttributeValue(ATTR_NAME_METHOD, TegString);
-            // A missing method attribute sets Method to null, which overrides the "GET" default.
-            Method = method;
+            // A missing attribute leaves the declared default in place ("GET", and "#" for the action).
+            Method = method ?? Method;
         }
 
         /// <summary>
@@ -52,9 +52,9 @@ namespace HtmlParsing.Tegs
             string result = null;
             if (!Action.StartsWith(rootPath, StringComparison.Ordinal))
             {
-                // A relative action is appended to the whole base URL, and ClearUrl is expected to
-                // tidy the doubled slashes.
-                result = protocolName + @"//" + baseUrl + @"/" + Action;
+                // A relative action is appended to the whole base URL, which already carries the
+                // protocol, and ClearUrl tidies the doubled slashes.
+                result = baseUrl + @"/" + Action;
                 result = UrlHelper.ClearUrl(result);
             }
             else
@@ -79,8 +79,7 @@ namespace HtmlParsing.Tegs
         }
 
         /// <summary>
-        /// A form without an action attribute gets null from Parse, which replaces this "#"
-        /// default, so CreateActionUrl would throw.
+        /// A form without an action attribute keeps this "#" default.
         /// </summary>
         private string _action = "#";
 
