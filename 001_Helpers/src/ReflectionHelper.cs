@@ -10,9 +10,16 @@ namespace Helpers
     /// </summary>
     public class ReflectionHelper
     {
+        /// <summary>
+        /// Finds the method on the type or, failing that, on its base types, public or not; null
+        /// when none has it.
+        /// </summary>
         public static MethodInfo GetMethodInfoWithParent(String methodName, Type type)
         {
             MethodInfo result = null;
+            for (Type current = type; current != null && result == null; current = current.BaseType)
+                result = current.GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic |
+                    BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly);
             return result;
         }
 
