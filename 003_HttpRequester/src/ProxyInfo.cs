@@ -6,8 +6,8 @@ using Helpers;
 namespace HttpRequester
 {
 	/// <summary>
-	/// Keeps the URL and credentials in its own properties; it does not set the base WebProxy
-	/// address or credentials.
+	/// Keeps the URL and credentials in its own properties and hands them on as the base WebProxy
+	/// address and credentials, which the request reads.
 	/// </summary>
 	public class ProxyInfo : WebProxy
 	{
@@ -29,13 +29,13 @@ namespace HttpRequester
 
 		{
 			get { return _ProxyCredentials; }
-			set { _ProxyCredentials = value; }
+			set { _ProxyCredentials = value; Credentials = value; }
 		}
 
 		public string ProxyUrl
 		{
 			get { return _ProxyUrl; }
-			set { _ProxyUrl = value; }
+			set { _ProxyUrl = value; Address = new Uri(value); }
 		}
 	}
 }

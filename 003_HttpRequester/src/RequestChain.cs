@@ -90,11 +90,12 @@ namespace HttpRequester
 		/// <param name="parentContext">Object with external posting params;</param>
 		public RequestChain(RequestChainContext parentContext)
 		{
-			// These are set before Clear, but Clear resets WithInheritedContext to false, so at
-			// the end of this constructor it is false.
+			// Clear resets WithInheritedContext and makes a fresh context, so both are set after it;
+			// the context is a copy, and the parent's dictionaries do not change with the child's.
 			this.ParentContext = parentContext;
-			this.WithInheritedContext = true;
 			this.Clear();
+			this.WithInheritedContext = true;
+			this.Context = new RequestChainContext(parentContext);
 		}
 		#endregion - Constructor -
 
