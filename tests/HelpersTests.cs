@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -153,7 +154,7 @@ namespace Tests
             private void Hidden() { }
         }
 
-        [Obsolete("first")]
+        [Description("first")]
         private class Derived : Base
         {
             public void Own() { }
@@ -162,12 +163,12 @@ namespace Tests
         [Fact]
         public void ReflectionHelperFindsAttributesAndInheritedMethods()
         {
-            Assert.Equal("first", ReflectionHelper.GetFirstAttribute<ObsoleteAttribute>(typeof(Derived)).Message);
-            Assert.Single(ReflectionHelper.GetAttributes<ObsoleteAttribute>(typeof(Derived)));
-            Assert.True(ReflectionHelper.HasAttribute<ObsoleteAttribute>(typeof(Derived)));
-            Assert.False(ReflectionHelper.HasAttribute<ObsoleteAttribute>(typeof(Base)));
-            Assert.Null(ReflectionHelper.GetAttributes<ObsoleteAttribute>(typeof(Base)));
-            Assert.Null(ReflectionHelper.GetFirstAttribute<ObsoleteAttribute>(typeof(Base)));
+            Assert.Equal("first", ReflectionHelper.GetFirstAttribute<DescriptionAttribute>(typeof(Derived)).Description);
+            Assert.Single(ReflectionHelper.GetAttributes<DescriptionAttribute>(typeof(Derived)));
+            Assert.True(ReflectionHelper.HasAttribute<DescriptionAttribute>(typeof(Derived)));
+            Assert.False(ReflectionHelper.HasAttribute<DescriptionAttribute>(typeof(Base)));
+            Assert.Null(ReflectionHelper.GetAttributes<DescriptionAttribute>(typeof(Base)));
+            Assert.Null(ReflectionHelper.GetFirstAttribute<DescriptionAttribute>(typeof(Base)));
 
             Assert.Equal(typeof(Derived), ReflectionHelper.GetMethodInfoWithParent("Own", typeof(Derived)).DeclaringType);
             Assert.Equal(typeof(Base), ReflectionHelper.GetMethodInfoWithParent("Hidden", typeof(Derived)).DeclaringType);

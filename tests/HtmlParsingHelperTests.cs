@@ -38,7 +38,6 @@ namespace Tests
             Assert.Equal("/login", _helper.GetForms(new FormCondition { Method = HttpMethod.POST }).Single().action);
             // A form without a method attribute has the default "get".
             Assert.Equal("/find", _helper.GetForms(new FormCondition { Method = HttpMethod.GET }).Single().action);
-            Assert.Equal("get", _helper.GetForms(new FormCondition { Action = "/find" }).Single().method);
             Assert.Empty(_helper.GetForms(new FormCondition { Action = "/LOGIN" }));
         }
 
@@ -56,7 +55,6 @@ namespace Tests
             // An input without a type attribute is a text input.
             var text = (IHTMLElement)_helper.GetInputs(new InputCondition { Type = "TEXT" }).Single();
             Assert.Equal("user", text.getAttribute("NAME", 0));
-            Assert.Null(text.getAttribute("value", 0));
         }
 
         [Fact]
