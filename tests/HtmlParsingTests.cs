@@ -27,6 +27,10 @@ namespace Tests
             Assert.True(Guid.TryParse(forms.Keys.Cast<string>().Single(k => k != "LOGIN"), out _));
             Assert.Equal("q", other.TegInnerText);
             Assert.Null(HtmlDocParser.GetFormTegs("<p>no forms</p>"));
+
+            var upper = (TegForm)HtmlDocParser.GetFormTegs("< FORM NAME='Up' ACTION='/u'>x</FORM>")["UP"];
+            Assert.Equal("/u", upper.Action);
+            Assert.Equal("x", upper.TegInnerText);
         }
 
         [Fact]
@@ -35,6 +39,9 @@ namespace Tests
             const string page = "<INPUT type=\"hidden\" name=\"token\" value=\"AbC=1\"><A HREF=\"/Next?p=2\">next</A>";
             Assert.Equal("AbC=1", HtmlDocParser.GetInputValue(page, "<input[^>]*name=.token.[^>]*>"));
             Assert.Equal("/Next?p=2", HtmlDocParser.GetAHref(page, "<a [^>]*>"));
+            Assert.Equal("/x", HtmlDocParser.GetAHref("<a href = \"/x\">", "<a [^>]*>"));
+            Assert.Null(HtmlDocParser.GetAHref(page, "<b>"));
+            Assert.Null(HtmlDocParser.GetInputValue(page, "<select[^>]*>"));
         }
 
         [Fact]
@@ -72,12 +79,13 @@ namespace Tests
         [Fact]
         public void UrlParserSplitsTheUrl()
         {
-            var info = UrlParser.Parse("HTTP://Example.com/a/b.php?x=1&y=2&x=3&&x=1");
+            var info = UrlParser.Parse("HTTP://Example.com:8080/A/b.php?x=1&Y=2&x=3&&x=1&t=a=B");
             Assert.Equal("http", info.Protocol);
-            Assert.Equal("example.com", info.SiteAddress);
-            Assert.Equal("a/b.php", info.RelativePath);
+            Assert.Equal("example.com:8080", info.SiteAddress);
+            Assert.Equal("A/b.php", info.RelativePath);
             Assert.Equal(new[] { "1", "3" }, info.QueryArgs["x"]);
             Assert.Equal(new[] { "2" }, info.QueryArgs["y"]);
+            Assert.Equal(new[] { "a=B" }, info.QueryArgs["t"]);
 
             var bare = UrlParser.Parse("example.com");
             Assert.Null(bare.Protocol);
@@ -87,7 +95,6 @@ namespace Tests
         [Fact]
         public void UrlParserRejectsWrongFormats()
         {
-            Assert.Throws<Exception>(() => UrlParser.Parse("http://example.com:8080/"));
             Assert.Throws<Exception>(() => UrlParser.Parse("///example.com"));
             Assert.Throws<Exception>(() => UrlParser.Parse("example.com/?a=1?b=2"));
             Assert.Throws<Exception>(() => UrlParser.Parse("example.com/?a"));

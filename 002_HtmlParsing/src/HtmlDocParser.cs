@@ -11,8 +11,8 @@ namespace HtmlParsing
             Hashtable result = new Hashtable();
             // Only whitespace may sit between "<" and "form"; a closing tag "</form>" does not
             // match, since "/" is not allowed there.
-            string pattern = "<[\\f\\n\\r\\t\\v]*form[^>]*>";
-            Regex regex = new Regex(pattern);
+            string pattern = "<[ \\f\\n\\r\\t\\v]*form[^>]*>";
+            Regex regex = new Regex(pattern, RegexOptions.IgnoreCase);
             MatchCollection matches = regex.Matches(content);
             // No forms gives null, not an empty table, so callers must check for null.
             if (matches.Count <= 0) return null;
@@ -38,8 +38,8 @@ namespace HtmlParsing
         /// </summary>
         public static void SetInnerTextAndContent(TegForm form, string content, int startAt)
         {
-            string pattern = "<[\\f\\n\\r\\t\\v]*/[\\f\\n\\r\\t\\v]*form[\\f\\n\\r\\t\\v]*>";
-            Regex regex = new Regex(pattern);
+            string pattern = "<[ \\f\\n\\r\\t\\v]*/[ \\f\\n\\r\\t\\v]*form[ \\f\\n\\r\\t\\v]*>";
+            Regex regex = new Regex(pattern, RegexOptions.IgnoreCase);
             Match match = regex.Match(content, startAt);
             if (match == null || !match.Success) return;
             form.TegInnerText = content.Substring(startAt, match.Index - startAt);
@@ -53,7 +53,7 @@ namespace HtmlParsing
             string lContent = content.ToLower();
             var regex = new Regex(pattern);
             MatchCollection matches = regex.Matches(lContent);
-            // No match gives null, and that null is passed on to the tag constructors below.
+            // No match gives null, and the callers below then return null.
             if (matches.Count <= 0) return null;
             string result = content.Substring(matches[0].Index, matches[0].Length);
             return result;
@@ -62,6 +62,7 @@ namespace HtmlParsing
         public static string GetInputValue(string content, string pattern)
         {
             var result = GetSearchContent(content, pattern);
+            if (result == null) return null;
             TegInput teg = new TegInput(result);
             return teg.Value;
         }
@@ -69,6 +70,7 @@ namespace HtmlParsing
         public static string GetAHref(string content, string pattern)
         {
             var result = GetSearchContent(content, pattern);
+            if (result == null) return null;
             TegA teg = new TegA(result);
             return teg.Href;
         }

@@ -13,15 +13,15 @@ namespace HtmlParsing
             UrlInfo result = new UrlInfo();
             result.QueryArgs = new Dictionary<string, List<string>>();
             string[] arr;
-            // Everything is lower-cased, so the query argument values lose their case too.
-            var lUrl = url.ToLower();
+            // Only the protocol, the site address and the argument names are lower-cased; the path
+            // and the argument values keep their case.
+            var lUrl = url;
             if (lUrl.Contains(":"))
             {
-                // A URL with more than one colon throws, which includes one that carries a port
-                // number.
-                arr = lUrl.Split(':');
+                // Only the first colon ends the protocol, so a port number stays in the site address.
+                arr = lUrl.Split(new[] { ':' }, 2);
                 if (arr.Length != 2) throw new Exception("Wrong URL format");
-                result.Protocol = arr[0].Trim();
+                result.Protocol = arr[0].Trim().ToLower();
                 lUrl = arr[1].Trim();
             }
             // Up to two leading slashes are removed; a third one means the format is wrong.
@@ -55,12 +55,12 @@ namespace HtmlParsing
                     arr = firstPart.Split('/');
                     if (arr.Length == 1)
                     {
-                        result.SiteAddress = arr[0].Trim();
+                        result.SiteAddress = arr[0].Trim().ToLower();
                         result.RelativePath = string.Empty;
                     }
                     else if (arr.Length > 1)
                     {
-                        result.SiteAddress = arr[0].Trim();
+                        result.SiteAddress = arr[0].Trim().ToLower();
                         // The first segment is the site and the rest is joined back. Example:
                         // "a.com/x/y" gives site a.com and path "x/y". With no "/", RelativePath
                         // is null instead of empty.
@@ -70,7 +70,7 @@ namespace HtmlParsing
                 }
                 else
                 {
-                    result.SiteAddress = firstPart;
+                    result.SiteAddress = firstPart.ToLower();
                     result.RelativePath = null;
                 }
             }
@@ -82,12 +82,12 @@ namespace HtmlParsing
                 queryStrParts.ToList().ForEach(qsPart =>
                 {
                     if (StringHelper.IsnullOrBlank(qsPart)) return;
-                    // Every non-blank pair needs exactly one "=". Empty pairs from "&&" are
-                    // skipped.
+                    // Every non-blank pair needs an "="; the first one ends the name, and any
+                    // further "=" belong to the value. Empty pairs from "&&" are skipped.
                     if (!qsPart.Contains("=")) throw new Exception("Wrong URL format");
-                    string[] arguments = qsPart.Split('=');
+                    string[] arguments = qsPart.Split(new[] { '=' }, 2);
                     if (arguments.Length != 2) throw new Exception("Wrong URL format");
-                    string argName = arguments[0].Trim();
+                    string argName = arguments[0].Trim().ToLower();
                     string argValue = arguments[1].Trim();
                     if (!result.QueryArgs.ContainsKey(argName))
                     {

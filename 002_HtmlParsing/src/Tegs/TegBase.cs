@@ -27,7 +27,7 @@ namespace HtmlParsing.Tegs
             string result = tegString;
             result = result.Replace("\"", "'");
             while (result.Contains(" =")) result = result.Replace(" =", "=");
-            while (result.Contains(" =")) result = result.Replace(" =", "=");
+            while (result.Contains("= ")) result = result.Replace("= ", "=");
             while (result.Contains("< ")) result = result.Replace("< ", "<");
             // A space after "<" and before ">" keeps the tag name and the last value apart from
             // the brackets.
