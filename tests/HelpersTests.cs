@@ -25,6 +25,7 @@ namespace Tests
             Assert.True(CollectionHelper.IsNullOrEmpty((IEnumerable)null));
             Assert.True(new ArrayList().IsNullOrEmpty());
             Assert.False(new ArrayList { 1 }.IsNullOrEmpty());
+            Assert.False(CollectionHelper.IsNullOrEmpty((IEnumerable)new List<int> { 1 }.Select(i => i)));
             Assert.True(CollectionHelper.IsNullOrEmpty(new List<int>()));
             Assert.False(new List<int> { 1 }.IsNullOrEmpty());
             Assert.True(((int[])null).IsNullOrEmpty());
@@ -108,6 +109,10 @@ namespace Tests
             var person = new Person { Name = "Bob", Age = 7, Secret = "x", Child = new Person { Name = "Kid", Age = 1 } };
             Assert.Equal("[[Name:Bob][Years:007][Child:[[Name:Kid][Years:001][Child:<NULL>]]]]", new Printer().Print(person));
             Assert.Equal("<NULL>", new Printer().Print(null));
+
+            var parent = new Person { Name = "P" };
+            parent.Child = new Person { Name = "C", Child = parent };
+            Assert.Equal("[[Name:P][Years:000][Child:[[Name:C][Years:000][Child:...]]]]", new Printer().Print(parent));
         }
 
         [Fact]

@@ -14,11 +14,11 @@ namespace Helpers
         {
             if (collection == null)
                 return true;
+            // A new enumerator starts before the first element, so no Reset is needed; iterator
+            // and query enumerators throw NotSupportedException on Reset.
             var enumerator = collection.GetEnumerator();
-            // Reset is called first so a reused enumerator is checked from the start. Some
-            // enumerators throw NotSupportedException on Reset.
-            enumerator.Reset();
-            return !enumerator.MoveNext();
+            using (enumerator as IDisposable)
+                return !enumerator.MoveNext();
         }
 
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> collection)

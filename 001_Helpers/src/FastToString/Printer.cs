@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
@@ -28,11 +29,17 @@ namespace Helpers.FastToString
             PropertySeparator = "";
         }
 
+        // The objects now being printed, so that a property that leads back to one ends there.
+        private readonly List<Object> _printing = new List<Object>();
+
         public String Print(Object obj)
         {
             StringBuilder sb = new StringBuilder();
             if (obj == null)
                 return NullString;
+            if (_printing.Any(o => ReferenceEquals(o, obj)))
+                return "...";
+            _printing.Add(obj);
 
             sb.Append(OpenTag);
             var properties = obj.GetType().GetProperties();
@@ -64,13 +71,15 @@ namespace Helpers.FastToString
                 else
                 {
                     // Any other reference type is printed recursively, using its own PrintableAttr
-                    // properties. An object with none prints as "[]".
+                    // properties. An object with none prints as "[]", and one already being
+                    // printed as "...".
                     val = Print(value);
                 }
                 
                 sb.Append(OpenTag).Append(property).Append(Separator).Append(val).Append(CloseTag).Append(PropertySeparator);
             });
             sb.Append(CloseTag);
+            _printing.RemoveAt(_printing.Count - 1);
             return sb.ToString();
         }
     }
