@@ -44,7 +44,7 @@ namespace Tests
             using (var server = StartServer())
             {
                 var chain = new RequestChain();
-                chain.AddCustomHeader("X-Common: c");
+                chain.AddCustomHeader("X-Common: c:1");
                 chain.AddCookie(new Cookie("lang", "ru", "/", "127.0.0.1"));
                 var login = new Step(server.Url + "login");
                 var skipped = new Step(server.Url + "skipped");
@@ -57,7 +57,7 @@ namespace Tests
                 Assert.True(chain.IsSuccessfulyInvoked);
                 Assert.Equal(2, chain.LastInvokedIndex);
                 Assert.Equal(new[] { "/login", "/data" }, server.Requests.Select(r => r.Path));
-                Assert.Equal("/data lang=ru sid=42 h=c", chain.Context.LastResponseContent);
+                Assert.Equal("/data lang=ru sid=42 h=c:1", chain.Context.LastResponseContent);
                 Assert.True(login.IsInvoked);
                 Assert.False(skipped.IsInvoked);
                 Assert.Equal("logged in", login.ResponseContent);
@@ -141,6 +141,9 @@ namespace Tests
                 child.RunChain();
                 Assert.Equal("/data extra=1 sid=7 h=p", child.Context.LastResponseContent);
                 Assert.Equal("previous", parent.LastResponseContent);
+
+                var noLogin = new RequestChainContext { Proxy = new ProxyInfo(server.Url, (NetworkCredential)null) };
+                Assert.Null(new RequestChain(noLogin).Context.Proxy.ProxyCredentials);
             }
         }
     }

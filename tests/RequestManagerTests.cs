@@ -31,7 +31,7 @@ namespace Tests
                 requester.AddGet("q", "a b");
                 requester.AddPost("name", "Иван");
                 requester.AddPost("n", "1");
-                requester.AddCustomHeader("X-One: 1");
+                requester.AddCustomHeader("X-One: 1:2");
                 requester.AddCustomHeader("X-Two", "2");
                 requester.AddWellknownHeaders(HttpRequestHeader.UserAgent, "Agent/1");
                 requester.AddWellknownHeaders(HttpRequestHeader.Accept, "text/html");
@@ -47,7 +47,7 @@ namespace Tests
                 Assert.Equal("/page?x=1&q=a+b", sent.Path);
                 Assert.Equal("name=%d0%98%d0%b2%d0%b0%d0%bd&n=1", sent.Body);
                 Assert.Equal("application/x-www-form-urlencoded", sent.Headers["Content-Type"]);
-                Assert.Equal("1", sent.Headers["X-One"]);
+                Assert.Equal("1:2", sent.Headers["X-One"]);
                 Assert.Equal("2", sent.Headers["X-Two"]);
                 Assert.Equal("Agent/1", sent.Headers["User-Agent"]);
                 Assert.Equal("text/html", sent.Headers["Accept"]);

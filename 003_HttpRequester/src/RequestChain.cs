@@ -261,7 +261,7 @@ namespace HttpRequester
 		public void AddCustomHeader (string header)
 		{
 			if (header.IsnullOrBlank ()) return;
-			string[] pair = header.Split(':');
+			string[] pair = header.Split(new[] { ':' }, 2);
 			if (pair.Length > 1) {
 				string name = pair[0].Trim();
 				string val = pair[1].Trim();

@@ -37,9 +37,10 @@ namespace HttpRequester
             if (context.Proxy != null)
             {
                 // Builds a new ProxyInfo from the source's URL and credentials instead of sharing
-                // the source's instance.
-                Proxy = new ProxyInfo(context.Proxy.ProxyUrl, context.Proxy.ProxyCredentials.UserName,
-                    context.Proxy.ProxyCredentials.Password);
+                // the source's instance; a proxy without credentials stays without them.
+                var credentials = context.Proxy.ProxyCredentials;
+                Proxy = new ProxyInfo(context.Proxy.ProxyUrl, credentials == null ? null :
+                    new NetworkCredential(credentials.UserName, credentials.Password));
             }
             else Proxy = null;
 

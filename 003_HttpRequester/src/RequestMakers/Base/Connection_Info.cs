@@ -189,14 +189,14 @@ namespace HttpRequester.RequestMakers.Base
 		}
 
 		/// <summary>
-		/// Only the text before the first colon and the text between the first and second colons
-		/// are kept, so "Host: a:8080" gives the value "a". Without a colon the whole string
-		/// becomes the name with a null value.
+		/// The text before the first colon is the name and the rest is the value, so "Host: a:8080"
+		/// gives the value "a:8080". Without a colon the whole string becomes the name with a null
+		/// value.
 		/// </summary>
 		public void AddCustomHeader (string header)
 		{
 			if (header.IsnullOrBlank ()) return;
-			string[] pair = header.Split(':');
+			string[] pair = header.Split(new[] { ':' }, 2);
 			if (pair.Length > 1) {
 				string name = pair[0].Trim();
 				string val = pair[1].Trim();

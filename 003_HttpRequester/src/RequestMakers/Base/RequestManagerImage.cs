@@ -63,7 +63,11 @@ namespace HttpRequester.RequestMakers.Base
 			try
 			{
 				stream = response.GetResponseStream();
-				result = Image.FromStream(stream);
+				// The image reads its stream for as long as it lives, so it gets a copy in memory
+				// that stays open after the reply's stream is closed.
+				var memory = new MemoryStream();
+				stream.CopyTo(memory);
+				result = Image.FromStream(memory);
 			}
 			catch(Exception ex)
 			{
