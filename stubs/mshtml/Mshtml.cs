@@ -1,5 +1,5 @@
 // Stand-in for MSHTML, the HTML engine of Windows' browser, which no package serves and which
-// cannot run on this platform. It holds only the members that 002_HtmlParsing calls: the text
+// cannot run on this platform. It holds only the members that HtmlParsing calls: the text
 // written to the document is parsed by HtmlAgilityPack, and every answer comes from that document.
 using System.Collections;
 using System.Linq;
