@@ -19,15 +19,11 @@ namespace Helpers.Conditions
                 InnerConditions.AddRange(conditions);
         }
 
-        /// <summary>
-        /// The parameter name uses a non-Latin "с". Callers passing it by name must type the same
-        /// character.
-        /// </summary>
-        public BaseMultipleCondition(List<BaseCondition<T>> сonditions)
+        public BaseMultipleCondition(List<BaseCondition<T>> conditions)
         {
             InnerConditions = new List<BaseCondition<T>>();
-            if (!CollectionHelper.IsNullOrEmpty(сonditions))
-                InnerConditions.AddRange(сonditions);
+            if (!CollectionHelper.IsNullOrEmpty(conditions))
+                InnerConditions.AddRange(conditions);
         }
         #endregion
 
