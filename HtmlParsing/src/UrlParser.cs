@@ -15,38 +15,37 @@ namespace HtmlParsing
             string[] arr;
             // Only the protocol, the site address and the argument names are lower-cased; the path
             // and the argument values keep their case.
-            var lUrl = url;
-            if (lUrl.Contains(":"))
+            if (url.Contains(":"))
             {
                 // Only the first colon ends the protocol, so a port number stays in the site address.
-                arr = lUrl.Split(new[] { ':' }, 2);
+                arr = url.Split(new[] { ':' }, 2);
                 if (arr.Length != 2) throw new Exception("Wrong URL format");
                 result.Protocol = arr[0].Trim().ToLower();
-                lUrl = arr[1].Trim();
+                url = arr[1].Trim();
             }
             // Up to two leading slashes are removed; a third one means the format is wrong.
-            if (lUrl.StartsWith("/")) lUrl = lUrl.Substring(1);
-            if (lUrl.StartsWith("/")) lUrl = lUrl.Substring(1);
-            if (lUrl.StartsWith("/")) throw new Exception("Wrong URL format");
+            if (url.StartsWith("/")) url = url.Substring(1);
+            if (url.StartsWith("/")) url = url.Substring(1);
+            if (url.StartsWith("/")) throw new Exception("Wrong URL format");
             string firstPart = null, queryStringPart = null;
-            if (lUrl.Contains("?"))
+            if (url.Contains("?"))
             {
                 // A second "?" throws.
-                arr = lUrl.Split('?');
+                arr = url.Split('?');
                 if (arr.Length == 1)
                 {
                     firstPart = arr[0].Trim();
                 }
                 else if (arr.Length == 2)
                 {
-                    firstPart = arr[0].Trim(); ;
+                    firstPart = arr[0].Trim();
                     queryStringPart = arr[1].Trim();
                 }
                 else throw new Exception("Wrong URL format");
             }
             else
             {
-                firstPart = lUrl;
+                firstPart = url;
             }
             if (!StringHelper.IsnullOrBlank(firstPart))
             {
