@@ -35,17 +35,14 @@ namespace HtmlParsing.Helpers
         {
             string result = null;
             // The absolute path finds a title only when it sits under html/head.
-            HtmlNode head = HapHtml.DocumentNode.SelectSingleNode("/html/head/title");
-            if (head != null) result = head.InnerText;
+            HtmlNode title = HapHtml.DocumentNode.SelectSingleNode("/html/head/title");
+            if (title != null) result = title.InnerText;
             return result;
         }
 
         public HtmlNode GetElementById(string elementId)
         {
-            HtmlNode result = null;
-            HtmlNode element = HapHtml.GetElementbyId(elementId);
-            if (element != null) result = element;
-            return result;
+            return HapHtml.GetElementbyId(elementId);
         }
 
         public List<IHTMLFormElement> GetForms(FormCondition condition)
@@ -80,8 +77,8 @@ namespace HtmlParsing.Helpers
                 // tagName must be given in upper case, because only the element's name is
                 // upper-cased before the compare.
                 if (element.tagName.ToUpper() != tagName) continue;
-                T form = element as T;
-                if (condition.IsAccepted(form)) result.Add(form);
+                T item = element as T;
+                if (condition.IsAccepted(item)) result.Add(item);
             }
             return result;
         }

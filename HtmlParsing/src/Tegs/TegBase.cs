@@ -57,7 +57,7 @@ namespace HtmlParsing.Tegs
             // The text is cut from the prepared string at the upper-case match offsets. This works
             // only because upper-casing keeps the length the same.
             var val = preparedTegString.Substring(matches[0].Index, matches[0].Length);
-            var parts = (val.Split('='));
+            var parts = val.Split('=');
             if (parts.Length > 1)
             {
                 var value = parts[1];
