@@ -325,7 +325,7 @@ namespace HttpRequester.RequestMakers.Base
 			// Query fields are appended with '&' when the URL already has a query, otherwise with
 			// '?'; for example "a/b?x=1" plus {y: 2} gives "a/b?x=1&y=2".
 			if (getString.Length > 0)
-				requestUri = Url + (Url.Contains ("?") ? "&" : "?") + GetGetString ();
+				requestUri = Url + (Url.Contains ("?") ? "&" : "?") + getString;
 
 			WebRequest request = WebRequest.Create (requestUri);
 			if (Proxy != null) request.Proxy = Proxy;
